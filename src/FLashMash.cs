@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class FLashMash : MonoBehaviour {
+
+    public Material mtr;
+
+    public Color a;
+
+    public Color b;
+
+    public float dt;
+
+    float kkk = 0.0f;
+
+    bool dir = true;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        // kkk ping-pongs between 0 and 1 by dt per frame, so a dt of 0.05 takes 20 frames per
+        // sweep. Color.Lerp clamps, so overshooting either end is harmless.
+        if(dir) {
+            kkk += dt;
+            mtr.color = Color.Lerp(a, b, kkk);
+            if(kkk >= 1.0f) {
+                dir = false;
+            }
+        } else {
+            kkk -= dt;
+            mtr.color = Color.Lerp(a, b, kkk);
+            if(kkk <= 0.0f) {
+                dir = true;
+            }
+        }
+	}
+}

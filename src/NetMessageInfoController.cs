@@ -1,0 +1,59 @@
+using System;
+
+
+public class NetMessageInfoController
+{
+
+	public NetMessageInfoController() { }
+	
+	//---------------------------
+	private static NetMessageInfoController mNetMessageInfoController=null;
+	public static NetMessageInfoController Instance() {
+		if(mNetMessageInfoController==null) {
+			mNetMessageInfoController=new NetMessageInfoController();
+		}
+		return mNetMessageInfoController;
+	}
+	
+	/// <summary>
+	/// Maps the message's first character: matching "0" gives 1, "6" or "7" gives 6, "8" gives 8,
+	/// anything else or empty gives 0.
+	/// </summary>
+	public int NetMessageRegularization() {
+		char[]temp=NetInfoMessage.netInfoMessage.ToCharArray();
+		char[]regulationTemp=NetInfoMessage.netInfoMessageRegulation.ToCharArray();
+		char[]regulationTemp_6=NetInfoMessage.netInfoMessageRegulation_6.ToCharArray();
+		char[]regulationTemp_7=NetInfoMessage.netInfoMessageRegulation_7.ToCharArray();
+		char[]regulationTemp_8=NetInfoMessage.netInfoMessageRegulation_8.ToCharArray();
+		if(temp.Length>0)
+		{
+			if(temp[0]==regulationTemp[0])
+			{
+				return 1;
+			}else if(temp[0]==regulationTemp_6[0] || temp[0]==regulationTemp_7[0])
+			{
+				return 6;
+			}else if(temp[0]==regulationTemp_8[0])
+			{
+				return 8;
+			}
+		}
+		return 0;
+	}
+	
+	/// <summary>
+	/// Expects a message such as "0,3": returns the prize in field one if it is 1 to 5, else 0.
+	/// </summary>
+	public int NetMessageLottery() {
+		string[]temp=NetInfoMessage.netInfoMessage.Split(',');
+		if(temp.Length>0)
+		{
+			// Throws if the message has no comma or the field isn't numeric.
+			if(System.Convert.ToInt16(temp[1])>0 && System.Convert.ToInt16(temp[1])<6) 
+			{
+				return int.Parse(temp[1]);
+			}
+		}
+		return 0;
+	}
+}
