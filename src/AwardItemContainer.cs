@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Xml.Serialization;
 
 /// <summary>
 /// Prize list keyed by a fresh GUID per add, so keys never collide.
@@ -13,9 +14,22 @@ public class AwardItemContainer
 		awardItemList=new List< KeyValuePair<string, AwardItem>>();
 	}
 	
+	[XmlIgnore]
 	public List<KeyValuePair<string, AwardItem>> AwardItemList {
 		get {
 			return awardItemList;
+		}
+	}
+
+	/// <summary>
+	/// The prizes as saved, each AwardItem's Key holding its pair's key.
+	/// </summary>
+	public AwardItem[] Items {
+		get {
+			return global::AwardItemList.ToItems(awardItemList);
+		}
+		set {
+			awardItemList=global::AwardItemList.ToPairs(value);
 		}
 	}
 	

@@ -31,6 +31,13 @@ public class HoursBetweenJudge
 	public bool CanPlayOrNotDay() {
 		SerializedFile<PlayTimes>mPlayTimes=new SerializedFile<PlayTimes>(playTimesName);
 		playTimes=mPlayTimes.LoadObject() as PlayTimes;
+		if(playTimes!=null)
+		{
+			// The saved slots are read back, so the day of the first play survives a restart.
+			playTime=playTimes.playTime;
+			playday=playTimes.todayDay;
+			playyear=playTimes.todayYear;
+		}
 		if(playTimes==null)
 		{
 			// First run ever: record slot 0 as today and count this as play one.
@@ -43,15 +50,27 @@ public class HoursBetweenJudge
 			canPlayOrNotDay=true;
 		}else if(playTimes.playCount==3)
 		{
-			canPlayOrNotDay=false;//can not play
+			if(playyear[0]==DateTime.Now.Year && playday[0]==DateTime.Now.DayOfYear)
+			{
+				canPlayOrNotDay=false;//can not play
+			}else {
+				// Three plays on an earlier day: today starts again at play one.
+				Init();
+				playTime[0]=DateTime.Now.Hour;
+				playday[0]=DateTime.Now.DayOfYear;
+				playyear[0]=DateTime.Now.Year;
+				
+				playTimes=new PlayTimes(1,playTime,playday,playyear);
+				mPlayTimes.SaveObject(playTimes);
+				canPlayOrNotDay=true;
+			}
 		}else if(playTimes.playCount==1)
 		{
 			playTime[1]=DateTime.Now.Hour;
 			playday[1]=DateTime.Now.DayOfYear;
 			playyear[1]=DateTime.Now.Year;
 			
-			// The saved arrays are never copied into these fields, so slot 0 holds whatever this
-			// instance last wrote, zero after a fresh start.
+			// Slot 0 holds the first play of the saved day.
 			if(playyear[0]!=playyear[1])
 			{
 			//the day of Now is low
@@ -92,7 +111,7 @@ public class HoursBetweenJudge
 			playday[2]=DateTime.Now.DayOfYear;
 			playyear[2]=DateTime.Now.Year;
 
-			if(playyear[0]!=playyear[1]) {
+			if(playyear[0]!=playyear[2]) {
 			//the day of Now is low
 				Init();
 				playTime[0]=DateTime.Now.Hour;
@@ -104,8 +123,8 @@ public class HoursBetweenJudge
 				
 				mPlayTimes.SaveObject(playTimes);
 				canPlayOrNotDay=true;
-			}else if(playyear[0]==playyear[1]){
-				if(playday[0]!=playday[1]) {
+			}else if(playyear[0]==playyear[2]){
+				if(playday[0]!=playday[2]) {
 					Init();
 					playTime[0]=DateTime.Now.Hour;
 					playday[0]=DateTime.Now.DayOfYear;
@@ -116,7 +135,7 @@ public class HoursBetweenJudge
 				
 					mPlayTimes.SaveObject(playTimes);
 					canPlayOrNotDay=true;
-				}else if(playday[0]==playday[1]) {
+				}else if(playday[0]==playday[2]) {
 					playTimes=null;
 					// Third same-day play saves three, which the branch above then refuses until
 					// the day changes.

@@ -66,8 +66,11 @@ public class SpinRoundPanel: MonoBehaviour {
 		if(isStop) {
 			// Stops inside a 15-degree window past degreeToStop; speed must be low enough not to
 			// skip it in one frame.
-			if(this.gameObject.transform.localEulerAngles.z>degreeToStop) {
-				if(this.gameObject.transform.localEulerAngles.z<degreeToStop+15)
+			// Degrees turned past degreeToStop, counted across 360 so that a window running past
+			// 360 is still met.
+			float past=(this.gameObject.transform.localEulerAngles.z-degreeToStop+360)%360;
+			if(past>0) {
+				if(past<15)
 				{
 					rotationsPerSecond=new Vector3(0,0,0);
 					isStop=false;
@@ -128,6 +131,11 @@ public class SpinRoundPanel: MonoBehaviour {
 		// Six 60-degree sectors; type 3 gives 3-1=2, 2*60-30 = 90. It adds to the previous target,
 		// so it accumulates across spins.
 		degreeToStop=degreeToStop+(lotteryType-1)*60-30;
+		System.Random rand=new System.Random();
+		// Random 0 to 39 degrees inside the sector, added before wrapping so the target stays
+		// below 360, where the z angle can reach it.
+		float jiao=rand.Next(40);
+		degreeToStop+=jiao;
 		// Type 0 gives -90, wrapped to 270.
 		if(degreeToStop<0) {
 			degreeToStop+=360;
@@ -135,11 +143,6 @@ public class SpinRoundPanel: MonoBehaviour {
 		if(degreeToStop>360) {
 			degreeToStop=degreeToStop%360;
 		}
-		
-		System.Random rand=new System.Random();
-		// Random 0 to 39 degrees inside the sector; a sum past 360 can never match the z angle.
-		float jiao=rand.Next(40);
-		degreeToStop+=jiao;
 		
 		Debug.Log("degreeToStop="+degreeToStop);
 		 isStop=true;

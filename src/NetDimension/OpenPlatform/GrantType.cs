@@ -1,0 +1,9 @@
+namespace NetDimension.OpenPlatform
+{
+	public enum GrantType
+	{
+		AuthorizationCode,
+		Password,
+		RefreshToken
+	}
+}

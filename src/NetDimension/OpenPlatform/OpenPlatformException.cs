@@ -1,0 +1,9 @@
+using System;
+
+namespace NetDimension.OpenPlatform
+{
+	public class OpenPlatformException : Exception
+	{
+		public OpenPlatformException(string message) : base(message) { }
+	}
+}

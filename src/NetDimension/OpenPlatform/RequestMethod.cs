@@ -1,0 +1,8 @@
+namespace NetDimension.OpenPlatform
+{
+	public enum RequestMethod
+	{
+		Get,
+		Post
+	}
+}
