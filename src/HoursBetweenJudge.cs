@@ -37,10 +37,15 @@ public class HoursBetweenJudge
 			playTime=playTimes.playTime;
 			playday=playTimes.todayDay;
 			playyear=playTimes.todayYear;
+			// Three plays on an earlier day: today starts again like a first run.
+			if(playTimes.playCount==3 && (playyear[0]!=DateTime.Now.Year || playday[0]!=DateTime.Now.DayOfYear))
+			{
+				playTimes=null;
+			}
 		}
 		if(playTimes==null)
 		{
-			// First run ever: record slot 0 as today and count this as play one.
+			// First run, or a new day after three plays: record slot 0 as today and count this as play one.
 			playTime[0]=DateTime.Now.Hour;
 			playday[0]=DateTime.Now.DayOfYear;
 			playyear[0]=DateTime.Now.Year;
@@ -50,20 +55,7 @@ public class HoursBetweenJudge
 			canPlayOrNotDay=true;
 		}else if(playTimes.playCount==3)
 		{
-			if(playyear[0]==DateTime.Now.Year && playday[0]==DateTime.Now.DayOfYear)
-			{
-				canPlayOrNotDay=false;//can not play
-			}else {
-				// Three plays on an earlier day: today starts again at play one.
-				Init();
-				playTime[0]=DateTime.Now.Hour;
-				playday[0]=DateTime.Now.DayOfYear;
-				playyear[0]=DateTime.Now.Year;
-				
-				playTimes=new PlayTimes(1,playTime,playday,playyear);
-				mPlayTimes.SaveObject(playTimes);
-				canPlayOrNotDay=true;
-			}
+			canPlayOrNotDay=false;//can not play
 		}else if(playTimes.playCount==1)
 		{
 			playTime[1]=DateTime.Now.Hour;

@@ -45,11 +45,11 @@ public class Move: MonoBehaviour {
 					globe.list_currentIndex--;
 					globe.point.transform.position -=new Vector3(0.074f,0,0);
 			}
-			// All flags reset on every press event, down or up.
+			// The direction flags reset on every press event, down or up; isOnDrag is left for the
+			// OnClick that NGUI sends after the release.
 			isTouch=false;
 			isLeft=false;
 			isRight=false;
-			isOnDrag=false;
 	}
 	
 	// Update is called once per frame

@@ -33,6 +33,8 @@ public class openLotteryPopWindow : MonoBehaviour
             string newItemType = NetInfoMessage.netInfoMessage.Substring(4, NetInfoMessage.netInfoMessage.Length-4);
             itemType = NetInfoMessage.netInfoMessage.Substring(2, 1);
             AwardItemController.Instance().AddDates(itemType, newItemType);
+            // The prize code is shown under the prize text.
+            description = newItemType;
 
         }
         else if (NetMessageInfoController.Instance().NetMessageRegularization() == 6)

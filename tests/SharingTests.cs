@@ -51,7 +51,7 @@ namespace Tests
         static ShareToSNS Sharing()
         {
             ShareToSNS sns = Fresh.Add<ShareToSNS>("ARCamera");
-            sns.shareText = "伏魔之眼";
+            sns.shareText = "斩鬼";
             sns.sharePicName = "3";
             sns.lotteryUrl = "http://lottery.game.example/lottery";
             return sns;
