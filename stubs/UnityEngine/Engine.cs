@@ -183,7 +183,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.deltaTime;
-        public static float time => (float)Engine.time;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -31,7 +31,6 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 forward => new Vector3(0, 0, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
@@ -170,6 +169,5 @@ namespace UnityEngine
         public static float value => (float)rng.NextDouble();
         /// <summary>max is excluded.</summary>
         public static int Range(int min, int max) => rng.Next(min, max);
-        public static float Range(float min, float max) => min + (max - min) * value;
     }
 }
