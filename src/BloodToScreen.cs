@@ -74,7 +74,7 @@ public class BloodToScreen : MonoBehaviour {
     /// </summary>
     public void Play(Vector2 point) {
         screenpoint = point;
-        bi = (int)(Random.value * blood.Length - float.Epsilon);
+        bi = Random.Range(0, blood.Length);
         played = true;
         logicRect();
         rand = Random.value * 360 - float.Epsilon;

@@ -28,6 +28,8 @@ public class GhostPitcher : MonoBehaviour {
     /// </summary>
     void OnEnable() {
         killed = 0;
+        // Every ghost is recovered and queued anew, so the old queue is dropped.
+        readyingGhosts.Clear();
         foreach(GhostTarget g in ghosts) {
             g.Recover();
         }
@@ -69,15 +71,19 @@ public class GhostPitcher : MonoBehaviour {
     void Update() {
         // Each frame has a 50% chance to pair one random ready ghost with one random ready path.
         if(readyingPaths.Count > 0 && readyingGhosts.Count > 0 && Random.value > 0.5f) {
-            int ri = (int)(Random.value * readyingGhosts.Count - float.Epsilon);
+            int ri = Random.Range(0, readyingGhosts.Count);
             GhostTarget g = readyingGhosts[ri] as GhostTarget;
             readyingGhosts.Remove(g);
 
-            int pi = (int)(Random.value * readyingPaths.Count - float.Epsilon);
+            int pi = Random.Range(0, readyingPaths.Count);
             GhostPath p = readyingPaths[pi] as GhostPath;
             readyingPaths.Remove(p);
 
             g.Birth(p);
+            // A ghost that is no longer Ready leaves the path unused, so the path goes back to the queue.
+            if(p.state == GhostPath.State.Ready) {
+                readyingPaths.Add(p);
+            }
         }
         foreach(GhostTarget g in ghosts) {
             if(g.state == GhostTarget.State.Recover) {

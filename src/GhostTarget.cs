@@ -65,6 +65,8 @@ public class GhostTarget : MonoBehaviour, IRaycastTargetListener {
         gp.Run();
     }
     public void Recover() {
+        // A death still playing would set Recover again later, on a ghost that may be flying by then.
+        StopAllCoroutines();
         transform.parent = idlePool.transform;
         killed = false;
         if(ghostPath != null) {

@@ -168,7 +168,7 @@ public class MessageWindow : MonoBehaviour {
     {
 
         GUI.BeginGroup(_messageRect);
-        GUI.Label(new Rect(0,100,100,100),"外部显示框：asdasdasdasd");
+        GUI.Label(new Rect(0,100,100,100),massage);
         // The close button sits in the bottom-right corner of the message area, at the texture's
         // own size.
         if(GUI.Button(new Rect(_messageRect.width-xbutton.width ,_messageRect.height-xbutton.height, xbutton.width ,xbutton.height)

@@ -46,9 +46,9 @@ public class NetMessageInfoController
 	/// </summary>
 	public int NetMessageLottery() {
 		string[]temp=NetInfoMessage.netInfoMessage.Split(',');
-		if(temp.Length>0)
+		// Field one is read only when the message has a comma; it still throws if the field isn't numeric.
+		if(temp.Length>1)
 		{
-			// Throws if the message has no comma or the field isn't numeric.
 			if(System.Convert.ToInt16(temp[1])>0 && System.Convert.ToInt16(temp[1])<6) 
 			{
 				return int.Parse(temp[1]);

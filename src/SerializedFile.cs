@@ -69,9 +69,9 @@ public class SerializedFile<T>
 			foreach(PropertyInfo info in typeof(T).GetProperties()){
 				arrayOfTypes.Add(info.PropertyType);
 			}
-			// The list holds Type items, so the cast yields a Type[]; it stays null when T has no
+			// The list holds Type items, copied into a Type[]; it stays null when T has no
 			// properties.
-			temArray = arrayOfTypes.ToArray () as Type[];
+			temArray = arrayOfTypes.ToArray (typeof(Type)) as Type[];
 		}
 		
         // The whole XML text is kept in _Data before anything touches the disk.
@@ -95,7 +95,7 @@ public class SerializedFile<T>
 			foreach(PropertyInfo info in typeof(T).GetProperties()){
 				arrayOfTypes.Add(info.PropertyType);
 			}
-			temArray = arrayOfTypes.ToArray () as Type[];
+			temArray = arrayOfTypes.ToArray (typeof(Type)) as Type[];
 		}
 		
         // An empty string means LoadXML found no file, or the file was empty; the caller then gets
@@ -191,9 +191,9 @@ public class SerializedFile<T>
     private void CreateXML()
     {
         StreamWriter writer;
-        // The path is joined with a backslash whatever the platform, and LoadXML builds it the
-        // same way, so a save and a load with the same arguments reach the same file.
-        FileInfo t = new FileInfo(fileLocation + "\\" + fileName);
+        // The path is joined with the platform's separator, and LoadXML builds it the same way,
+        // so a save and a load with the same arguments reach the same file.
+        FileInfo t = new FileInfo(Path.Combine(fileLocation, fileName));
         if (!t.Exists)
         {
             writer = t.CreateText();
@@ -214,9 +214,9 @@ public class SerializedFile<T>
     #region 加载XML文件。
     private void LoadXML()
     {
-        if (File.Exists(fileLocation + "\\" + fileName))
+        if (File.Exists(Path.Combine(fileLocation, fileName)))
         {
-            StreamReader reader = File.OpenText(fileLocation + "\\" + fileName);
+            StreamReader reader = File.OpenText(Path.Combine(fileLocation, fileName));
             string xmlString = reader.ReadToEnd();
             reader.Close();
             _Data = xmlString;

@@ -128,9 +128,9 @@ public class SpinRoundPanel: MonoBehaviour {
 		lotteryType=NetMessageInfoController.Instance().NetMessageLottery();
 		}
 
-		// Six 60-degree sectors; type 3 gives 3-1=2, 2*60-30 = 90. It adds to the previous target,
-		// so it accumulates across spins.
-		degreeToStop=degreeToStop+(lotteryType-1)*60-30;
+		// Six 60-degree sectors; type 3 gives 3-1=2, 2*60-30 = 90. The z angle is absolute, so
+		// each spin's target is set anew.
+		degreeToStop=(lotteryType-1)*60-30;
 		System.Random rand=new System.Random();
 		// Random 0 to 39 degrees inside the sector, added before wrapping so the target stays
 		// below 360, where the z angle can reach it.

@@ -41,8 +41,8 @@ public class SurfaceItem : MonoBehaviour
 			for (int i=0; i<Input.touchCount; i++) {
 				if (Input.touches [i].phase == TouchPhase.Began) {
 					if (guiTexture.HitTest ((Vector3)Input.touches [i].position)) {
-						// Holds the position in this frame's touch list, not a finger ID.
-						tapFinger = i;
+						// Holds the finger ID, since the touch's place in the list changes as other fingers lift.
+						tapFinger = Input.touches [i].fingerId;
 						if (surfaceDelegate != null) {
 							surfaceDelegate.OnActive (this);
 						}
@@ -52,7 +52,12 @@ public class SurfaceItem : MonoBehaviour
 				}
 			}
 		} else {
-			Touch ti = Input.GetTouch (tapFinger);
+			Touch ti = new Touch ();
+			foreach (Touch t in Input.touches) {
+				if (t.fingerId == tapFinger) {
+					ti = t;
+				}
+			}
 			// The tap counts only if the touch ends over the texture; sliding off cancels it
 			// without raising the event.
 			if (guiTexture.HitTest ((Vector3)ti.position)) {

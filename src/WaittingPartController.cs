@@ -26,10 +26,10 @@ public class WaittingPartController : MonoBehaviour,ITrackableEventHandler,Surfa
     {
         
         //放到远处不崩溃
-        tb.transform.Translate(1999, 1999, 1999);
+        if(tb) tb.transform.Translate(1999, 1999, 1999);
         leftButton.enabled = true;
         rightButton.enabled = true;
-        tb.enabled = true;
+        if(tb) tb.enabled = true;
         logo.enabled = true;
         SetRenderer(logoMesh,true);
         SetRenderer(logoBomb,false);
@@ -37,7 +37,7 @@ public class WaittingPartController : MonoBehaviour,ITrackableEventHandler,Surfa
     }
     void OnDisable()
     {        
-        tb.enabled = false;
+        if(tb) tb.enabled = false;
         logo.enabled = false;
         SetRenderer(logoMesh,false);
         SetRenderer(logoBomb,false);

@@ -15,8 +15,9 @@ public class generateRandomAwardItem: MonoBehaviour {
 			// The bound is drawn again each loop, so the count varies.
 			for(int i=0;i<UnityEngine.Random.Range(6,10);i++) {
 				// Random.Range(int,int) excludes the upper bound, so types 1 to 4 and values 100
-				// to 49999 come out.
-				AwardItem ai=new AwardItem(getItemType(UnityEngine.Random.Range(1,5)),UnityEngine.Random.Range(100,50000).ToString());
+				// to 49999 come out. The type is stored as its number, which the grid and the pop-up
+				// switch on.
+				AwardItem ai=new AwardItem(UnityEngine.Random.Range(1,5).ToString(),UnityEngine.Random.Range(100,50000).ToString());
 				aic.add(ai);
 			}
 			

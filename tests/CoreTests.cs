@@ -67,7 +67,7 @@ namespace Tests
             foreach (KeyValuePair<string, AwardItem> pair in aic.AwardItemList)
             {
                 Assert.True(Guid.TryParse(pair.Key, out _));
-                Assert.Contains(pair.Value.ItemType, new[] { "iphone5", "qbi10", "jianxian", "neicejihuoma" });
+                Assert.Contains(pair.Value.ItemType, new[] { "1", "2", "3", "4" });
                 Assert.InRange(int.Parse(pair.Value.Description), 100, 49999);
             }
             int count = aic.AwardItemList.Count;
@@ -128,8 +128,8 @@ namespace Tests
         [InlineData("6,", 6, -1)]
         [InlineData("7,", 6, -1)]
         [InlineData("8,", 8, -1)]
-        [InlineData("", 0, -1)]
-        [InlineData("x", 0, -1)]
+        [InlineData("", 0, 0)]
+        [InlineData("x", 0, 0)]
         public void MessageKindAndPrize(string message, int kind, int prize)
         {
             NetInfoMessage.netInfoMessage = message;
@@ -148,6 +148,7 @@ namespace Tests
             SerializedFile<FirstGame> byName = new SerializedFile<FirstGame>("marker");
             Assert.Null(byName.LoadObject());
             byName.SaveObject(new FirstGame { FirstfileName = "saved" });
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "marker")));
             Assert.Equal("saved", (new SerializedFile<FirstGame>("marker").LoadObject() as FirstGame).FirstfileName);
 
             string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -218,6 +219,8 @@ namespace Tests
             Engine.Step();
             Assert.True(window.enabled);
             Assert.Equal("hello", window.massage);
+            window.SendMessage("OnGUI");
+            Assert.Equal("hello", GUI.lastLabel);
             Rect r = (Rect)Fresh.Private(window, "_windowRect");
             Assert.Equal(new[] { 20f, 40f, 600f, 400f }, new[] { r.x, r.y, r.width, r.height });
 
@@ -535,6 +538,23 @@ namespace Tests
                 Assert.Equal(1, wheel.lotteryType);
                 GameObject.Destroy(wheel.gameObject);
             }
+        }
+
+        [Fact]
+        public void ASecondSpinStopsOnItsOwnPrize()
+        {
+            Fresh.Scene();
+            SpinRoundPanel wheel = Fresh.Add<SpinRoundPanel>("wheel");
+            foreach (string message in new[] { "0,4,CODE", "0,1,CODE" })
+            {
+                NetInfoMessage.netInfoMessage = message;
+                wheel.rotationsPerSecond = new Vector3(0, 0, 0.5f);
+                Engine.Step();
+                wheel.stop();
+                Engine.Run(2.5f);
+            }
+            float z = wheel.transform.localEulerAngles.z;
+            Assert.True(z > 330 || z < 25, "stopped at " + z);
         }
     }
 }

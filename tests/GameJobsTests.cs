@@ -129,6 +129,23 @@ namespace Tests
             Assert.True(Open("Panel Collect"));
             Assert.Contains("Button close collect", Shown);
             Assert.False(scene.wpc.enabled);
+
+            // A finger that lifts before the button's own leaves that touch to end the tap.
+            Do("click Button close collect");
+            Touch other = new Touch { fingerId = 0, position = new Vector2(480, 500) };
+            Touch help = new Touch { fingerId = 1, position = new Vector2(120, 120) };
+            Input.SetTouches(other, help);
+            Engine.Step();
+            other.phase = TouchPhase.Ended;
+            help.phase = TouchPhase.Stationary;
+            Input.SetTouches(other, help);
+            Engine.Step();
+            help.phase = TouchPhase.Ended;
+            Input.SetTouches(help);
+            Engine.Step();
+            Input.SetTouches();
+            Engine.Step();
+            Assert.True(Open("Panel help"));
         }
 
         [Fact]
@@ -202,6 +219,29 @@ namespace Tests
             Assert.True(scene.gp.killed >= 10);
             Assert.Equal(Won, Label("a popWindowName"));
             Assert.Contains("Time ones: 0", Shown);
+        }
+
+        [Fact]
+        public void PitcherRestartedMidRoundQueuesEachGhostOnceAndKeepsItsPaths()
+        {
+            Launch();
+            Intro();
+            Do("wait 6", Swipe);
+            GhostPitcher gp = scene.gp;
+            System.Collections.ArrayList queued = (System.Collections.ArrayList)Fresh.Private(gp, "readyingGhosts");
+            for (int i = 0; i < 100; i++)
+            {
+                // Stopped and started again while ghosts die and wait in the queue.
+                if (i < 2)
+                {
+                    gp.enabled = false;
+                    gp.enabled = true;
+                }
+                Engine.Step();
+                Assert.Equal(queued.Count, new System.Collections.Generic.HashSet<object>(queued.ToArray()).Count);
+                int flying = Array.FindAll(gp.ghosts, g => g.state == GhostTarget.State.Occupy).Length;
+                Assert.True(Array.FindAll(gp.paths, p => p.state == GhostPath.State.Occupy).Length <= flying);
+            }
         }
 
         [Fact]

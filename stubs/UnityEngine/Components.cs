@@ -186,7 +186,9 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image) { }
         public static void BeginGroup(Rect position) { }
         public static void EndGroup() { }
-        public static void Label(Rect position, string text) { }
+        /// <summary>The text of the last label drawn.</summary>
+        public static string lastLabel;
+        public static void Label(Rect position, string text) => lastLabel = text;
         public static bool Button(Rect position, Texture image) => false;
     }
 
