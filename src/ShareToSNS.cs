@@ -77,7 +77,7 @@ public class ShareToSNS : MonoBehaviour {
 
     public void OnWebViewResult(string query)
     {
-        Debug.Log("web view result " + query);
+        Debug.Log("web view result");
         if (snsUnderWay == 1)
         {
             sina.parseAcodeQuery(query);
@@ -90,9 +90,9 @@ public class ShareToSNS : MonoBehaviour {
 
     public void OnRequestResult(string message)
     {
-        Debug.Log("request result " + message);
         int bar = message.IndexOf('|');
         string regid = message.Substring(0, bar);
+        Debug.Log("request result " + regid);
         string body = message.Substring(bar + 1);
         switch (regid)
         {
@@ -119,13 +119,12 @@ public class ShareToSNS : MonoBehaviour {
         }
     }
 
-    // RenrenClient posts directly and returns nothing; a refusal comes back as the exception's message.
+    // RenrenClient posts directly and Renren reads its answer; a failed request comes back as the exception's message.
     void ShareRenren()
     {
         try
         {
-            renren.shareText(shareText, sharePicName);
-            ShowResult(1);
+            ShowResult(renren.shareText(shareText, sharePicName));
         }
         catch (Exception e)
         {

@@ -18,6 +18,13 @@ namespace Tests
         public void OnRequestResult(string message) { got.Add(message); }
     }
 
+    /// <summary>Shows the URL that RenrenClient builds for a command.</summary>
+    public class Commands : RenrenClient
+    {
+        public Commands() : base("YOUR_RENREN_APP_KEY", "YOUR_RENREN_APP_SECRET", "http://graph.renren.com/oauth/login_success.html") { }
+        public string Url(string command) { return GetCommandUrl(command); }
+    }
+
     public class SharingTests : IDisposable
     {
         const string Done = "分享成功!", Failed = "分享失败,请稍后再试!";
@@ -105,8 +112,8 @@ namespace Tests
             Assert.True(rr.parsetTokenJson(Next(phone)));
             Assert.True(new Renren().accessTokenIsExist());
 
-            rr.shareText("斩鬼", "3");
-            rr.shareText("no picture", "");
+            Assert.Equal(1, rr.shareText("斩鬼", "3"));
+            Assert.Equal(1, rr.shareText("no picture", ""));
             Assert.Equal("斩鬼", server.Posts[0]["description"]);
             Assert.EndsWith("/fmzy/3.png", server.Posts[0]["image"]);
             Assert.False(server.Posts[1].ContainsKey("image"));
@@ -123,20 +130,27 @@ namespace Tests
             string md5 = Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes("a=1b=2YOUR_RENREN_APP_SECRET")));
             Assert.Equal(md5, rr.CalSig(new List<RequestParameter> { new RequestParameter("b", "2"), new RequestParameter("a", "1") }));
 
-            Assert.False(rr.ClientLogin("player@example.com", "pass"));
-            Assert.True(Json(Next(phone)).ContainsKey("access_token"));
-            rr.GetAccessTokenByPassword("player@example.com", "pass");
-            string refresh = (string)Json(Next(phone))["refresh_token"];
-            rr.GetAccessTokenByRefreshToken(refresh);
-            string token = (string)Json(Next(phone))["access_token"];
-            rr.GetAccessTokenByRefreshToken(refresh);
-            Assert.False(Json(Next(phone)).ContainsKey("access_token"));
+            System.IO.TextWriter stdout = Console.Out;
+            var log = new System.IO.StringWriter();
+            Console.SetOut(log);
+            Assert.True(rr.ClientLogin("player@example.com", "pass"));    // over https, through the grant page
+            Assert.Equal(rr.AccessToken, Json(Next(phone))["access_token"]);
+            string token = rr.GetAccessTokenByPassword("player@example.com", "pass");
+            Assert.Equal(token, Json(Next(phone))["access_token"]);
+            string refresh = rr.RefreshToken;
+            token = rr.GetAccessTokenByRefreshToken(refresh);
+            Assert.Equal(token, rr.AccessToken);
+            Assert.Null(rr.GetAccessTokenByRefreshToken(refresh));
+            Console.SetOut(stdout);
+            Assert.DoesNotContain("YOUR_RENREN_APP_SECRET", log.ToString());
+            Assert.DoesNotContain(token, log.ToString());
+            Assert.Equal("http://api.renren.com/restserver.do/feed.json", new Commands().Url("feed"));
 
             RequestParameter[] feed = { new RequestParameter("method", "feed.publishFeed"), new RequestParameter("access_token", token) };
             RenrenClient poster = new RenrenClient("YOUR_RENREN_APP_KEY", "YOUR_RENREN_APP_SECRET", token, refresh);
             Assert.Contains("post_id", poster.SendCommand(poster.BaseAPIUrl, RequestMethod.Post, feed));
             RenrenClient wrongSecret = new RenrenClient("YOUR_RENREN_APP_KEY", "other", token, refresh);
-            Assert.Contains("error_code", Assert.Throws<OpenPlatformException>(() => wrongSecret.SendCommand(poster.BaseAPIUrl, RequestMethod.Post, feed)).Message);
+            Assert.Contains("error_code", wrongSecret.SendCommand(poster.BaseAPIUrl, RequestMethod.Post, feed));
             Assert.Single(server.Posts);
         }
 

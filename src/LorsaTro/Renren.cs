@@ -57,8 +57,9 @@ namespace LorsaTro
 		/**抓取Webview中的code参数*/
 		public void parseAcodeQuery(string acodequery)
 		{
-			string acode = acodequery.Substring(acodequery.IndexOf("code=")+5);
-			Debug.Log("rr acode:"+acode);
+			int at = acodequery.IndexOf("code=");
+			string acode = at<0 ? string.Empty : acodequery.Substring(at+5).Split('&')[0];
+			Debug.Log("rr acode length:"+acode.Length);
 			if(acode.Length>0)
 			{
 				getATokenWithCode(acode);
@@ -106,15 +107,16 @@ namespace LorsaTro
 		}
 		
 		/**发送带链接的文本内容并且带图片*/
-		public void shareText(string name,string description,string fName)
+		public int shareText(string name,string description,string fName)
 		{
 			if(rr.AccessToken.Length>0)
 			{
+				string returnJson;
 				/**调用接口显示转发窗口*/
 				if(fName.Length>0)
 				{
 					fName = imgBaseUrl+fName+".png";
-					string returnJson = rr.SendCommand(rr.BaseAPIUrl,RequestMethod.Post
+					returnJson = rr.SendCommand(rr.BaseAPIUrl,RequestMethod.Post
 				                                   ,new RequestParameter("method","feed.publishFeed")
 			                        			   ,new RequestParameter("name",name)
 													,new RequestParameter("description",description)
@@ -127,7 +129,7 @@ namespace LorsaTro
 				}
 				else
 				{
-					string returnJson = rr.SendCommand(rr.BaseAPIUrl,RequestMethod.Post
+					returnJson = rr.SendCommand(rr.BaseAPIUrl,RequestMethod.Post
 				                                   ,new RequestParameter("method","feed.publishFeed")
 			                        			   ,new RequestParameter("name",name)
 													,new RequestParameter("description",description)
@@ -139,19 +141,22 @@ namespace LorsaTro
 				}
 				Debug.Log("share text="+description);
 				Debug.Log("renren img name="+fName);
+				/**解析返回的JSON 1成功 0失败 2重新授权*/
+				return parseShareReturnJson(returnJson);
 			}
 			else
 			{
 				Debug.Log("accessToken is empty,can't share text");
 			}
+			return 0;
 			
 			
 			
 		}
 		/**发送带链接的文本内容并且带图片*/
-		public void shareText(string description,string fName)
+		public int shareText(string description,string fName)
 		{
-			shareText("伏魔之眼",description,fName);
+			return shareText("伏魔之眼",description,fName);
 		}
 		/**解析分享返回的JSON 检查是否成功*/
 		public int parseShareReturnJson(string returnJson)

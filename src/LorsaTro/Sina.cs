@@ -55,8 +55,9 @@ namespace LorsaTro
 		/**抓取Webview中的code参数*/
 		public void parseAcodeQuery(string acodequery)
 		{
-			string acode = acodequery.Substring(acodequery.IndexOf("code=")+5);
-			Debug.Log("sina acode:"+acode);
+			int at = acodequery.IndexOf("code=");
+			string acode = at<0 ? string.Empty : acodequery.Substring(at+5).Split('&')[0];
+			Debug.Log("sina acode length:"+acode.Length);
 			if(acode.Length>0)
 			{
 				getATokenWithCode(acode);

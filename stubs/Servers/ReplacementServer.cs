@@ -1,13 +1,17 @@
 // Stands in for the servers the game talks to: Sina Weibo's and Renren's open platforms (sign-in, tokens, posts)
 // and the game's lottery server. One HTTP/1.1 server on loopback; the phone's requests and RenrenClient's direct
-// requests reach it as their web proxy, so requests come with absolute-form targets and only the path counts.
+// requests reach it as their web proxy, so requests come with absolute-form targets and only the path counts. An
+// https request comes as CONNECT, and the tunnel is served over TLS with a certificate made at start, which
+// UseAsWebProxy has the process trust.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
@@ -19,6 +23,10 @@ namespace Stubs
 		const string RenrenSecret = "YOUR_RENREN_APP_SECRET";
 		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		readonly HashSet<string> codes = new HashSet<string>(), tokens = new HashSet<string>(), refreshTokens = new HashSet<string>();
+		// Renren users who have granted the app, and the grant pages' form ids with their users.
+		readonly HashSet<string> granted = new HashSet<string>();
+		readonly Dictionary<string, string> forms = new Dictionary<string, string>();
+		static readonly X509Certificate2 certificate = Certificate();
 		readonly Random random = new Random();
 
 		/// <summary>The posts stored, with their parameters.</summary>
@@ -37,6 +45,18 @@ namespace Stubs
 		public void UseAsWebProxy()
 		{
 			WebRequest.DefaultWebProxy = new WebProxy(Url);
+			ServicePointManager.ServerCertificateValidationCallback = (sender, cert, chain, errors) =>
+				cert != null && cert.GetCertHashString() == certificate.GetCertHashString();
+		}
+
+		static X509Certificate2 Certificate()
+		{
+			using (RSA key = RSA.Create(2048))
+			{
+				var request = new CertificateRequest("CN=replacement servers", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+				using (X509Certificate2 made = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1)))
+					return X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pfx), null);
+			}
 		}
 
 		public void Stop()
@@ -54,13 +74,13 @@ namespace Stubs
 				using (client)
 				using (NetworkStream stream = client.GetStream())
 				{
-					try { Serve(stream); }
+					try { Serve(stream, false); }
 					catch (IOException) { }
 				}
 			}
 		}
 
-		void Serve(NetworkStream stream)
+		void Serve(Stream stream, bool secure)
 		{
 			var head = new List<byte>();
 			while (!(head.Count >= 4 && head[head.Count - 1] == '\n' && head[head.Count - 3] == '\n'))
@@ -71,6 +91,16 @@ namespace Stubs
 			}
 			string[] lines = Encoding.ASCII.GetString(head.ToArray()).Split("\r\n");
 			string target = lines[0].Split(' ')[1];
+			if (lines[0].StartsWith("CONNECT "))
+			{
+				stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n"));
+				using (var tls = new SslStream(stream))
+				{
+					tls.AuthenticateAsServer(certificate);
+					Serve(tls, true);
+				}
+				return;
+			}
 			var length = lines.Where(l => l.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
 				.Select(l => int.Parse(l.Substring(15).Trim())).FirstOrDefault();
 			var body = new byte[length];
@@ -83,7 +113,7 @@ namespace Stubs
 				p[pair.Key] = pair.Value;
 			int status = 200;
 			string location = null;
-			string answer = Answer(uri.AbsolutePath, p, ref status, ref location);
+			string answer = Answer(uri.AbsolutePath, secure, p, ref status, ref location);
 
 			byte[] bytes = Encoding.UTF8.GetBytes(answer);
 			string response = "HTTP/1.1 " + status + " " + (status == 200 ? "OK" : status == 302 ? "Found" : "Bad Request") + "\r\n"
@@ -93,15 +123,44 @@ namespace Stubs
 			stream.Write(bytes);
 		}
 
-		string Answer(string path, Dictionary<string, string> p, ref int status, ref string location)
+		string Answer(string path, bool secure, Dictionary<string, string> p, ref int status, ref string location)
 		{
 			lock (this)
 			{
 				switch (path)
 				{
-					case "/oauth2/authorize":
-					case "/oauth/authorize":
 					case "/login":
+						if (!secure)
+						{
+							// A password is taken over https only.
+							status = 400;
+							return Json("error", "https_required");
+						}
+						if (!granted.Contains(Get(p, "email")))
+						{
+							// The app isn't granted yet: the grant page, whose form id the authorization post sends back.
+							string form = Guid.NewGuid().ToString("N");
+							forms[form] = Get(p, "email");
+							location = "/oauth/grant?form=" + form;
+							status = 302;
+							return "";
+						}
+						goto case "/oauth2/authorize";
+					case "/oauth/grant":
+						return "<form method=\"post\"><input type=\"hidden\" name=\"post_form_id\" value=\"" + Get(p, "form") + "\"></form>";
+					case "/oauth/authorize":
+						string user;
+						if (p.ContainsKey("post_form_id"))
+						{
+							if (!forms.Remove(Get(p, "post_form_id"), out user))
+							{
+								status = 400;
+								return Json("error", "invalid_form");
+							}
+							granted.Add(user);
+						}
+						goto case "/oauth2/authorize";
+					case "/oauth2/authorize":
 						// Signed in: back to redirect_uri with a fresh code.
 						string redirect = Get(p, "redirect_uri");
 						location = redirect + (redirect.Contains("?") ? "&" : "?") + "code=" + Issue(codes);
@@ -129,7 +188,7 @@ namespace Stubs
 					case "/restserver.do":
 						if (Get(p, "method") == "feed.publishFeed" && tokens.Contains(Get(p, "access_token")) && Get(p, "sig") == Sig(p))
 							return Json("post_id", Store(p));
-						status = 400;
+						// The REST server answers a refusal as a JSON error with status 200.
 						return Json("error_code", 2000, "error_msg", "invalid access_token or sig");
 					default:
 						// The lottery: "0,<prize type 1 to 5>,<prize code>".

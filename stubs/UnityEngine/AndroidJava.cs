@@ -41,6 +41,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// The game calls only the activity's Request this way; it answers with the body as well.
+		/// </summary>
+		public T Call<T>(string methodName, params object[] args)
+		{
+			return (T)(object)Request((string)args[0], (string)args[1], (string)args[3]);
+		}
+
+		/// <summary>
 		/// Loads the page like a web view, following redirects; an address holding "code=" ends the sign-in and its
 		/// query goes to ARCamera's OnWebViewResult.
 		/// </summary>
@@ -72,9 +80,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// POSTs postquery to url; "regid|body" goes to ARCamera's OnRequestResult, "regid|" when it fails.
+		/// POSTs postquery to url and returns the body; "regid|body" goes to ARCamera's OnRequestResult, "regid|" when
+		/// it fails.
 		/// </summary>
-		void Request(string url, string postquery, string regid)
+		string Request(string url, string postquery, string regid)
 		{
 			string body = string.Empty;
 			try
@@ -91,6 +100,7 @@ namespace UnityEngine
 				Debug.Log("request failed: " + e.Message);
 			}
 			Send("OnRequestResult", regid + "|" + body);
+			return body;
 		}
 
 		static void Send(string method, string value)

@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace NetDimension.OpenPlatform
@@ -14,7 +15,7 @@ namespace NetDimension.OpenPlatform
 	{
 		
 		
-		private string SubmitURI = "http://graph.renren.com/login";
+		private string SubmitURI = "https://graph.renren.com/login";
 		
 		
 		
@@ -160,11 +161,19 @@ namespace NetDimension.OpenPlatform
 
                 string response = string.Empty;
                  response= Request(AccessTokenUrl, "100", RequestMethod.Post, paras.ToArray());
-			Console.WriteLine("response"+response);
+			Console.WriteLine("response length "+response.Length);
 			
             if (!string.IsNullOrEmpty(response))
             {
-               return AccessToken;
+               // The new tokens are read from the JSON answer; an error answer holds none.
+               Dictionary<string, object> tokens = MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
+               if (tokens != null && tokens.ContainsKey("access_token"))
+               {
+                   AccessToken = (string)tokens["access_token"];
+                   if (tokens.ContainsKey("refresh_token"))
+                       RefreshToken = (string)tokens["refresh_token"];
+                   return AccessToken;
+               }
             }
             
             return null;
@@ -221,7 +230,7 @@ namespace NetDimension.OpenPlatform
                         }
                         else
                         {
-                            builder.Query = builder.Query + "&source=" + this.ClientID;
+                            builder.Query = builder.Query.TrimStart('?') + "&source=" + this.ClientID;
                         }
                     }
                     break;
@@ -233,12 +242,12 @@ namespace NetDimension.OpenPlatform
                     }
                     break;
             }
-            Debug.Log("postquery"+postquery);
+            Debug.Log("request to "+url);
             string responseStr =string.Empty;
 		
 			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");  
-			jo.Call("Request",builder.Uri.AbsoluteUri,postquery,responseStr,regid);
+			response=jo.Call<string>("Request",builder.Uri.AbsoluteUri,postquery,responseStr,regid);
 			return response;
         }
         
@@ -292,7 +301,7 @@ namespace NetDimension.OpenPlatform
                 }
                 else
                 {
-                    builder.Query = builder.Query + "&source=" + this.ClientID;
+                    builder.Query = builder.Query.TrimStart('?') + "&source=" + this.ClientID;
                 }
             }
             
@@ -418,7 +427,7 @@ namespace NetDimension.OpenPlatform
             }
             else
             {
-                url = string.Format("{0}{1}.json", BaseAPIUrl, command);
+                url = string.Format("{0}/{1}.json", BaseAPIUrl, command);
             }
             return url;
         }
@@ -483,8 +492,8 @@ namespace NetDimension.OpenPlatform
 									string postBack = reader.ReadToEnd();
 									Console.WriteLine(postBack);
 									Console.WriteLine();
-									Console.Write("输入formid：");
-									formid = Console.ReadLine();
+									// The grant page's form holds the post_form_id that the authorization post sends back.
+									formid = Regex.Match(postBack, "name=\"post_form_id\"\\s+value=\"([^\"]*)\"").Groups[1].Value;
 								}
 								catch
 								{
@@ -558,6 +567,7 @@ namespace NetDimension.OpenPlatform
 					}
 						}
 			AccessToken=GetAccessTokenByAuthorizationCode(code);
+			flag=!string.IsNullOrEmpty(AccessToken);
 
                     }
 					submitResponse.Close();

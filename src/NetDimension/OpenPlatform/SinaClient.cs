@@ -68,8 +68,7 @@ namespace NetDimension.OpenPlatform
 			string responseStr = string.Empty;
 			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-			jo.Call("Request", url, postquery, responseStr, regid);
-			return responseStr;
+			return jo.Call<string>("Request", url, postquery, responseStr, regid);
 		}
 
 		/// <summary>
