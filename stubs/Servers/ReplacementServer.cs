@@ -22,10 +22,8 @@ namespace Stubs
 	{
 		const string RenrenSecret = "YOUR_RENREN_APP_SECRET";
 		readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		readonly HashSet<string> codes = new HashSet<string>(), tokens = new HashSet<string>(), refreshTokens = new HashSet<string>();
-		// Renren users who have granted the app, and the grant pages' form ids with their users.
-		readonly HashSet<string> granted = new HashSet<string>();
-		readonly Dictionary<string, string> forms = new Dictionary<string, string>();
+		// forms: the form ids that Renren's grant pages hand out.
+		readonly HashSet<string> codes = new HashSet<string>(), tokens = new HashSet<string>(), refreshTokens = new HashSet<string>(), forms = new HashSet<string>();
 		static readonly X509Certificate2 certificate = Certificate();
 		readonly Random random = new Random();
 
@@ -136,28 +134,17 @@ namespace Stubs
 							status = 400;
 							return Json("error", "https_required");
 						}
-						if (!granted.Contains(Get(p, "email")))
-						{
-							// The app isn't granted yet: the grant page, whose form id the authorization post sends back.
-							string form = Guid.NewGuid().ToString("N");
-							forms[form] = Get(p, "email");
-							location = "/oauth/grant?form=" + form;
-							status = 302;
-							return "";
-						}
-						goto case "/oauth2/authorize";
+						// Signed in: the grant page, whose form id the authorization post sends back.
+						location = "/oauth/grant?form=" + Issue(forms);
+						status = 302;
+						return "";
 					case "/oauth/grant":
 						return "<form method=\"post\"><input type=\"hidden\" name=\"post_form_id\" value=\"" + Get(p, "form") + "\"></form>";
 					case "/oauth/authorize":
-						string user;
-						if (p.ContainsKey("post_form_id"))
+						if (p.ContainsKey("post_form_id") && !forms.Remove(Get(p, "post_form_id")))
 						{
-							if (!forms.Remove(Get(p, "post_form_id"), out user))
-							{
-								status = 400;
-								return Json("error", "invalid_form");
-							}
-							granted.Add(user);
+							status = 400;
+							return Json("error", "invalid_form");
 						}
 						goto case "/oauth2/authorize";
 					case "/oauth2/authorize":
