@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 1 to 12, played through the example host with a player's commands.</summary>
+    /// <summary>Each job of the game, played through the example host with a player's commands.</summary>
     public class GameJobsTests : IDisposable
     {
         const string Swipe = "swipe 100 320 860 320", Won = "恭喜您获得一次抽奖机会!", Lost = "您没有杀够10只死灵,请继续努力!";
@@ -82,7 +82,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job01_FirstLaunchOpensHelpOnce()
+        public void FirstLaunchOpensHelpOnce()
         {
             Launch(keepHelp: true);
             Assert.Contains("Help page 1", Shown);
@@ -99,7 +99,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job02_HelpPanelTurnsPagesAndClosesOnTap()
+        public void HelpPanelTurnsPagesAndClosesOnTap()
         {
             Launch(keepHelp: true);
             Globe globe = GameObject.Find("Panel help").GetComponent<Globe>();
@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job03_WaitingButtonsOpenHelpAndCollection()
+        public void WaitingButtonsOpenHelpAndCollection()
         {
             Launch();
             Do("tap 120 120");
@@ -149,7 +149,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job04_LogoFollowsTheMarker()
+        public void LogoFollowsTheMarker()
         {
             Launch();
             Assert.Contains("Logo: logo lost", Shown);
@@ -162,7 +162,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job05_IntroRunsFromCentredMarkerToRound()
+        public void IntroRunsFromCentredMarkerToRound()
         {
             Launch();
             Do("track found 480 320", "wait 1");
@@ -184,7 +184,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job06_RoundCountsDownSlashesAndShowsResult()
+        public void RoundCountsDownSlashesAndShowsResult()
         {
             Launch();
             Intro();
@@ -245,7 +245,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job07_ClosingAWonResultOpensTheLottery()
+        public void ClosingAWonResultOpensTheLottery()
         {
             Launch();
             Intro();
@@ -259,7 +259,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job08_DrawStopsOnThePrizeAndStoresIt()
+        public void DrawStopsOnThePrizeAndStoresIt()
         {
             Launch();
             Draw();
@@ -288,7 +288,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job09_ClosingTheDrawOpensSharingOrTheWaitingScreen()
+        public void ClosingTheDrawOpensSharingOrTheWaitingScreen()
         {
             Launch();
             Draw();
@@ -309,7 +309,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_SharingPostsAndShowsTheResult()
+        public void SharingPostsAndShowsTheResult()
         {
             // With the help panel open, the waiting screen is off until the share panel closes.
             Launch(keepHelp: true);
@@ -340,7 +340,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_CollectionListsOpensAndDeletesPrizes()
+        public void CollectionListsOpensAndDeletesPrizes()
         {
             Launch();
             AwardItemController.Instance().AddDates("1", "CODE-ONE");
@@ -367,7 +367,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_QuitDialogQuitsOrCloses()
+        public void QuitDialogQuitsOrCloses()
         {
             Launch();
             Do("click Button quit");
