@@ -81,7 +81,7 @@ public class AwardItemController {
 					}
 				}
 			}else {
-				UnityEngine.Debug.LogError("the award does not exist or contain the key:"+key.ToString());
+				UnityEngine.Debug.LogError("the award does not exist or contain the key:"+key);
 			}
 			mAwardList.SaveObject(mAwardItemList);
 		}

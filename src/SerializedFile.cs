@@ -100,7 +100,7 @@ public class SerializedFile<T>
 		
         // An empty string means LoadXML found no file, or the file was empty; the caller then gets
         // null, never an exception.
-        if (_Data.ToString() != string.Empty)
+        if (_Data != string.Empty)
             return DeserializeObject(_Data,typeof(T),temArray);
         else
             return null;
@@ -129,7 +129,7 @@ public class SerializedFile<T>
     {
         LoadXML();
 
-        if (_Data.ToString() != string.Empty)
+        if (_Data != string.Empty)
             return DeserializeObject(_Data,targetType,insideTypes);
         else
             return null;

@@ -40,7 +40,7 @@ public class SurfaceItem : MonoBehaviour
 		if (tapFinger == -1) {
 			for (int i=0; i<Input.touchCount; i++) {
 				if (Input.touches [i].phase == TouchPhase.Began) {
-					if (guiTexture.HitTest ((Vector3)Input.touches [i].position)) {
+					if (guiTexture.HitTest (Input.touches [i].position)) {
 						// Holds the finger ID, since the touch's place in the list changes as other fingers lift.
 						tapFinger = Input.touches [i].fingerId;
 						if (surfaceDelegate != null) {
@@ -60,7 +60,7 @@ public class SurfaceItem : MonoBehaviour
 			}
 			// The tap counts only if the touch ends over the texture; sliding off cancels it
 			// without raising the event.
-			if (guiTexture.HitTest ((Vector3)ti.position)) {
+			if (guiTexture.HitTest (ti.position)) {
 				if (ti.phase == TouchPhase.Ended) {
 					tapFinger = -1;
 					if (surfaceEvent != null) {

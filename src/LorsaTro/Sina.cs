@@ -80,7 +80,7 @@ namespace LorsaTro
 				dict = MiniJSON.Json.Deserialize (tjson) as Dictionary<string,object>;
 				}catch(Exception e)
 				{
-					Debug.Log(e.Message.ToString());
+					Debug.Log(e.Message);
 				}
 				
 			if(dict==null)

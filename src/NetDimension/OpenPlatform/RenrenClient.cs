@@ -467,7 +467,7 @@ namespace NetDimension.OpenPlatform
             string code = string.Empty;
             try
             {
-                using (HttpWebResponse submitResponse = (HttpWebResponse)submit.GetResponse() as HttpWebResponse)
+                using (HttpWebResponse submitResponse = (HttpWebResponse)submit.GetResponse())
                 {
                     if (submitResponse != null)
                     {
@@ -530,7 +530,7 @@ namespace NetDimension.OpenPlatform
 								}
 							}
 							try{
-                            using (HttpWebResponse ss = (HttpWebResponse)req.GetResponse() as HttpWebResponse)
+                            using (HttpWebResponse ss = (HttpWebResponse)req.GetResponse())
                             {
 							if (ss != null)
                         {
