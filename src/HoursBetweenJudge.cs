@@ -71,7 +71,6 @@ public class HoursBetweenJudge
 				playday[0]=DateTime.Now.DayOfYear;
 				playyear[0]=DateTime.Now.Year;
 				
-				playTimes=null;
 				playTimes=new PlayTimes(1,playTime,playday,playyear);
 				
 				mPlayTimes.SaveObject(playTimes);
@@ -84,13 +83,11 @@ public class HoursBetweenJudge
 					playday[0]=DateTime.Now.DayOfYear;
 					playyear[0]=DateTime.Now.Year;
 				
-					playTimes=null;
 					playTimes=new PlayTimes(1,playTime,playday,playyear);
 				
 					mPlayTimes.SaveObject(playTimes);
 					canPlayOrNotDay=true;
 				}else if(playday[0]==playday[1]) {
-					playTimes=null;
 					// Same day as slot 0: this is the second play, so two is saved.
 					playTimes=new PlayTimes(2,playTime,playday,playyear);
 					mPlayTimes.SaveObject(playTimes);
@@ -110,7 +107,6 @@ public class HoursBetweenJudge
 				playday[0]=DateTime.Now.DayOfYear;
 				playyear[0]=DateTime.Now.Year;
 				
-				playTimes=null;
 				playTimes=new PlayTimes(1,playTime,playday,playyear);
 				
 				mPlayTimes.SaveObject(playTimes);
@@ -122,13 +118,11 @@ public class HoursBetweenJudge
 					playday[0]=DateTime.Now.DayOfYear;
 					playyear[0]=DateTime.Now.Year;
 				
-					playTimes=null;
 					playTimes=new PlayTimes(1,playTime,playday,playyear);
 				
 					mPlayTimes.SaveObject(playTimes);
 					canPlayOrNotDay=true;
 				}else if(playday[0]==playday[2]) {
-					playTimes=null;
 					// Third same-day play saves three, which the branch above then refuses until
 					// the day changes.
 					playTimes=new PlayTimes(3,playTime,playday,playyear);

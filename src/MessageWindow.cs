@@ -49,7 +49,6 @@ public class MessageWindow : MonoBehaviour {
     {
         //b==pixelInset.width 表示缩放系数 y扭曲视野时候拉伸窗口需要的计算公式
         //c==pixelInset.height 表示缩放系数
-        float zoom = 1;
         float b = 1;
         float c = 1;
 

@@ -21,19 +21,15 @@ public class NetMessageInfoController
 	/// </summary>
 	public int NetMessageRegularization() {
 		char[]temp=NetInfoMessage.netInfoMessage.ToCharArray();
-		char[]regulationTemp=NetInfoMessage.netInfoMessageRegulation.ToCharArray();
-		char[]regulationTemp_6=NetInfoMessage.netInfoMessageRegulation_6.ToCharArray();
-		char[]regulationTemp_7=NetInfoMessage.netInfoMessageRegulation_7.ToCharArray();
-		char[]regulationTemp_8=NetInfoMessage.netInfoMessageRegulation_8.ToCharArray();
 		if(temp.Length>0)
 		{
-			if(temp[0]==regulationTemp[0])
+			if(temp[0]==NetInfoMessage.netInfoMessageRegulation[0])
 			{
 				return 1;
-			}else if(temp[0]==regulationTemp_6[0] || temp[0]==regulationTemp_7[0])
+			}else if(temp[0]==NetInfoMessage.netInfoMessageRegulation_6[0] || temp[0]==NetInfoMessage.netInfoMessageRegulation_7[0])
 			{
 				return 6;
-			}else if(temp[0]==regulationTemp_8[0])
+			}else if(temp[0]==NetInfoMessage.netInfoMessageRegulation_8[0])
 			{
 				return 8;
 			}

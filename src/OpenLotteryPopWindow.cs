@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Builds the result pop-up from the last network message and attaches it to the lottery panel.
@@ -11,7 +10,6 @@ public class openLotteryPopWindow : MonoBehaviour
     public string itemType;
     public string description;
     public GameObject panelPopWindow;
-    private static Dictionary<string, int> al;
 
 	// Use this for initialization
     void Awake()

@@ -143,7 +143,6 @@ public class SerializedFile<T>
     /// <param name="pObject">要转换的对象。</param> 
     private string SerializeObject(object pObject, Type objectType, Type[] insideTypes)
     {
-        string XmlizedString = null;
         MemoryStream memoryStream = new MemoryStream();
 		XmlSerializer xs = new XmlSerializer(objectType,insideTypes);
         XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, System.Text.Encoding.UTF8);
@@ -151,8 +150,7 @@ public class SerializedFile<T>
         // The writer is not flushed or closed before ToArray, so the result depends on the
         // XmlTextWriter having already pushed its bytes into the stream.
         memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
-        XmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
-        return XmlizedString;
+        return UTF8ByteArrayToString(memoryStream.ToArray());
     }
     #endregion
 
@@ -173,8 +171,7 @@ public class SerializedFile<T>
     string UTF8ByteArrayToString(byte[] characters)
     {
         UTF8Encoding encoding = new UTF8Encoding();
-        string constructedString = encoding.GetString(characters);
-        return (constructedString);
+        return encoding.GetString(characters);
     }
     #endregion
 
@@ -182,8 +179,7 @@ public class SerializedFile<T>
     byte[] StringToUTF8ByteArray(string pXmlString)
     {
         UTF8Encoding encoding = new UTF8Encoding();
-        byte[] byteArray = encoding.GetBytes(pXmlString);
-        return byteArray;
+        return encoding.GetBytes(pXmlString);
     }
     #endregion
 

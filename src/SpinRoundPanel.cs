@@ -134,8 +134,7 @@ public class SpinRoundPanel: MonoBehaviour {
 		System.Random rand=new System.Random();
 		// Random 0 to 39 degrees inside the sector, added before wrapping so the target stays
 		// below 360, where the z angle can reach it.
-		float jiao=rand.Next(40);
-		degreeToStop+=jiao;
+		degreeToStop+=rand.Next(40);
 		// Type 0 gives -90, wrapped to 270.
 		if(degreeToStop<0) {
 			degreeToStop+=360;

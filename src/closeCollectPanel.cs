@@ -6,7 +6,6 @@ using UnityEngine;
 public class closeCollectPanel: MonoBehaviour {
 	public string main;
 	
-	private int x=30;
     void OnClick() {
 		
 		Debug.Log("closeCollectPanel!");

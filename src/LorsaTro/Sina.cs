@@ -119,7 +119,7 @@ namespace LorsaTro
 			{
 				Debug.Log("share text="+s);
 				s+="于手机发表于"+System.DateTime.Now.ToString();
-				string returnJson = sina.SendCommand("statuses/update", "200", RequestMethod.Post
+				sina.SendCommand("statuses/update", "200", RequestMethod.Post
 			                                   , new RequestParameter("status", s));
 			}
 			else
@@ -137,7 +137,7 @@ namespace LorsaTro
 			{
 				Debug.Log("share text="+s);
 				s+="于手机端发表于"+System.DateTime.Now.ToString();
-				string returnJson = sina.SendCommand("statuses/upload", "200", RequestMethod.Post
+				sina.SendCommand("statuses/upload", "200", RequestMethod.Post
 			                                   , new RequestParameter("status", s),new NetDimension.OpenPlatform.RequestParameter("pic", fileName));
 			}
 			else

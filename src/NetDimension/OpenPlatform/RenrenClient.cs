@@ -69,8 +69,7 @@ namespace NetDimension.OpenPlatform
                 { "response_type", response.ToString().ToLower() },
                 { "scope",response.ToString().ToLower()}
             };
-            string url=new UriBuilder(AuthorizeUrl) { Query = Utility.BuildQueryString(dict) }.ToString();
-            return url;
+            return new UriBuilder(AuthorizeUrl) { Query = Utility.BuildQueryString(dict) }.ToString();
         }
         public string GetAuthorizeUrl(string scope,ResponseType response)
         {
@@ -81,8 +80,7 @@ namespace NetDimension.OpenPlatform
                 { "response_type", response.ToString().ToLower() },
                 { "scope", scope }
             };
-            string url=new UriBuilder(AuthorizeUrl) { Query = Utility.BuildQueryString(dict) }.ToString();
-            return url;
+            return new UriBuilder(AuthorizeUrl) { Query = Utility.BuildQueryString(dict) }.ToString();
         }
         
         /// <summary>
@@ -92,11 +90,10 @@ namespace NetDimension.OpenPlatform
         /// <returns></returns>
         public string GetAccessTokenByAuthorizationCode(string code)
         {
-            var type = GrantType.AuthorizationCode;
             var parameters = new Dictionary<string, string>();
             parameters.Add("code", code);
             parameters.Add("redirect_uri", CallbackUrl);
-            return GetAccessToken(type, parameters);
+            return GetAccessToken(GrantType.AuthorizationCode, parameters);
         }
 
         /// <summary>
@@ -107,11 +104,10 @@ namespace NetDimension.OpenPlatform
         /// <returns></returns>
         public string GetAccessTokenByPassword(string passport, string password)
         {
-            var type = GrantType.Password;
             var parameters = new Dictionary<string, string>();
             parameters.Add("username", passport);
             parameters.Add("password", password);
-            return GetAccessToken(type, parameters);
+            return GetAccessToken(GrantType.Password, parameters);
         }
 
         /// <summary>
@@ -121,10 +117,9 @@ namespace NetDimension.OpenPlatform
         /// <returns></returns>
         public string GetAccessTokenByRefreshToken(string refreshToken)
         {
-            var type = GrantType.RefreshToken;
             var parameters = new Dictionary<string, string>();
             parameters.Add("refresh_token", refreshToken);
-            return GetAccessToken(type, parameters);
+            return GetAccessToken(GrantType.RefreshToken, parameters);
         }
 
         internal string GetAccessToken(GrantType type, Dictionary<string, string> parameters)
@@ -159,8 +154,7 @@ namespace NetDimension.OpenPlatform
                     }
             }
 
-                string response = string.Empty;
-                 response= Request(AccessTokenUrl, "100", RequestMethod.Post, paras.ToArray());
+                string response = Request(AccessTokenUrl, "100", RequestMethod.Post, paras.ToArray());
 			Console.WriteLine("response length "+response.Length);
 			
             if (!string.IsNullOrEmpty(response))
@@ -187,12 +181,7 @@ namespace NetDimension.OpenPlatform
         protected override string Request(string url,string regid, RequestMethod method, params RequestParameter[] parameters)
         {
          
-            var response = string.Empty;
-			
-			response=RequestAndroid(url,regid,method,parameters);
-            
-
-            return response;
+            return RequestAndroid(url,regid,method,parameters);
         }
         
         private string RequestAndroid(string url,string regid, RequestMethod method, params RequestParameter[] parameters)
@@ -200,7 +189,6 @@ namespace NetDimension.OpenPlatform
             
 
             var builder = new UriBuilder(url);
-            var response = string.Empty;
             
             RequestParameter[] paras2 = new RequestParameter[parameters.Length+1];
             
@@ -211,11 +199,9 @@ namespace NetDimension.OpenPlatform
             	paraList.Add(parameters[i]);
             }
             
-            RequestParameter rp= new RequestParameter( "sig", CalSig(paraList));
-            paras2[parameters.Length] = rp;
+            paras2[parameters.Length] = new RequestParameter( "sig", CalSig(paraList));
             parameters = paras2;
             
-            var binaryData = false;
             string postquery = string.Empty;
             
             switch (method)
@@ -236,10 +222,7 @@ namespace NetDimension.OpenPlatform
                     break;
 
                 case RequestMethod.Post:
-                    if (!binaryData)
-                    {
-                        postquery = Utility.BuildQueryStringNoEncode(parameters);
-                    }
+                    postquery = Utility.BuildQueryStringNoEncode(parameters);
                     break;
             }
             Debug.Log("request to "+url);
@@ -247,8 +230,7 @@ namespace NetDimension.OpenPlatform
 		
 			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");  
-			response=jo.Call<string>("Request",builder.Uri.AbsoluteUri,postquery,responseStr,regid);
-			return response;
+			return jo.Call<string>("Request",builder.Uri.AbsoluteUri,postquery,responseStr,regid);
         }
         
         
@@ -274,8 +256,7 @@ namespace NetDimension.OpenPlatform
             	paras2[i] = parameters[i];
             	paraList.Add(parameters[i]);
             }
-            RequestParameter rp= new RequestParameter( "sig", CalSig(paraList));
-            paras2[parameters.Length] = rp;
+            paras2[parameters.Length] = new RequestParameter( "sig", CalSig(paraList));
             parameters = paras2;
             
             binaryData = parameters.Count(p => p.IsBinaryData) > 0;
