@@ -168,10 +168,10 @@ public class CameraDevice
     {
         // The buffer is freed only after PtrToStructure has copied the data out; an exception from
         // the native call would leak it.
-        IntPtr funcPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(VideoModeData)));
-        cameraDeviceGetVideoMode((int)mode, funcPtr);
-        VideoModeData result = (VideoModeData)Marshal.PtrToStructure(funcPtr, typeof(VideoModeData));
-        Marshal.FreeHGlobal(funcPtr);
+        IntPtr videoModePtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(VideoModeData)));
+        cameraDeviceGetVideoMode((int)mode, videoModePtr);
+        VideoModeData result = (VideoModeData)Marshal.PtrToStructure(videoModePtr, typeof(VideoModeData));
+        Marshal.FreeHGlobal(videoModePtr);
         
         return result;
     }

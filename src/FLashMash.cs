@@ -10,7 +10,7 @@ public class FLashMash : MonoBehaviour {
 
     public float dt;
 
-    float kkk = 0.0f;
+    float progress = 0.0f;
 
     bool dir = true;
 
@@ -21,18 +21,18 @@ public class FLashMash : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // kkk ping-pongs between 0 and 1 by dt per frame, so a dt of 0.05 takes 20 frames per
+        // progress ping-pongs between 0 and 1 by dt per frame, so a dt of 0.05 takes 20 frames per
         // sweep. Color.Lerp clamps, so overshooting either end is harmless.
         if(dir) {
-            kkk += dt;
-            mtr.color = Color.Lerp(a, b, kkk);
-            if(kkk >= 1.0f) {
+            progress += dt;
+            mtr.color = Color.Lerp(a, b, progress);
+            if(progress >= 1.0f) {
                 dir = false;
             }
         } else {
-            kkk -= dt;
-            mtr.color = Color.Lerp(a, b, kkk);
-            if(kkk <= 0.0f) {
+            progress -= dt;
+            mtr.color = Color.Lerp(a, b, progress);
+            if(progress <= 0.0f) {
                 dir = true;
             }
         }

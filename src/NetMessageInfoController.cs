@@ -20,16 +20,16 @@ public class NetMessageInfoController
 	/// anything else or empty gives 0.
 	/// </summary>
 	public int NetMessageRegularization() {
-		char[]temp=NetInfoMessage.netInfoMessage.ToCharArray();
-		if(temp.Length>0)
+		char[]message=NetInfoMessage.netInfoMessage.ToCharArray();
+		if(message.Length>0)
 		{
-			if(temp[0]==NetInfoMessage.netInfoMessageRegulation[0])
+			if(message[0]==NetInfoMessage.netInfoMessageRegulation[0])
 			{
 				return 1;
-			}else if(temp[0]==NetInfoMessage.netInfoMessageRegulation_6[0] || temp[0]==NetInfoMessage.netInfoMessageRegulation_7[0])
+			}else if(message[0]==NetInfoMessage.netInfoMessageRegulation_6[0] || message[0]==NetInfoMessage.netInfoMessageRegulation_7[0])
 			{
 				return 6;
-			}else if(temp[0]==NetInfoMessage.netInfoMessageRegulation_8[0])
+			}else if(message[0]==NetInfoMessage.netInfoMessageRegulation_8[0])
 			{
 				return 8;
 			}
@@ -41,13 +41,13 @@ public class NetMessageInfoController
 	/// Expects a message such as "0,3": returns the prize in field one if it is 1 to 5, else 0.
 	/// </summary>
 	public int NetMessageLottery() {
-		string[]temp=NetInfoMessage.netInfoMessage.Split(',');
+		string[]fields=NetInfoMessage.netInfoMessage.Split(',');
 		// Field one is read only when the message has a comma; it still throws if the field isn't numeric.
-		if(temp.Length>1)
+		if(fields.Length>1)
 		{
-			if(System.Convert.ToInt16(temp[1])>0 && System.Convert.ToInt16(temp[1])<6) 
+			if(System.Convert.ToInt16(fields[1])>0 && System.Convert.ToInt16(fields[1])<6) 
 			{
-				return int.Parse(temp[1]);
+				return int.Parse(fields[1]);
 			}
 		}
 		return 0;

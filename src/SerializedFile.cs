@@ -61,7 +61,7 @@ public class SerializedFile<T>
             Directory.CreateDirectory(fileLocation);
 
 		ArrayList arrayOfTypes = new ArrayList();
-		Type[] temArray = null;
+		Type[] extraTypes = null;
 		
 		// Every public property type of T is passed to XmlSerializer as an extra known type, so
 		// values declared as a base type or object can still be written.
@@ -71,11 +71,11 @@ public class SerializedFile<T>
 			}
 			// The list holds Type items, copied into a Type[]; it stays null when T has no
 			// properties.
-			temArray = arrayOfTypes.ToArray (typeof(Type)) as Type[];
+			extraTypes = arrayOfTypes.ToArray (typeof(Type)) as Type[];
 		}
 		
         // The whole XML text is kept in _Data before anything touches the disk.
-        _Data = SerializeObject(targetObject, typeof(T),temArray);
+        _Data = SerializeObject(targetObject, typeof(T),extraTypes);
         CreateXML();
 
     }
@@ -89,19 +89,19 @@ public class SerializedFile<T>
         LoadXML();
 
         ArrayList arrayOfTypes = new ArrayList();
-		Type[] temArray = null;
+		Type[] extraTypes = null;
 		
 		if(typeof(T).GetProperties().Length != 0){
 			foreach(PropertyInfo info in typeof(T).GetProperties()){
 				arrayOfTypes.Add(info.PropertyType);
 			}
-			temArray = arrayOfTypes.ToArray (typeof(Type)) as Type[];
+			extraTypes = arrayOfTypes.ToArray (typeof(Type)) as Type[];
 		}
 		
         // An empty string means LoadXML found no file, or the file was empty; the caller then gets
         // null, never an exception.
         if (_Data != string.Empty)
-            return DeserializeObject(_Data,typeof(T),temArray);
+            return DeserializeObject(_Data,typeof(T),extraTypes);
         else
             return null;
     }

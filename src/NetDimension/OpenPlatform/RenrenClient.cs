@@ -457,14 +457,14 @@ namespace NetDimension.OpenPlatform
 						Console.WriteLine(submitResponse.ResponseUri.ToString());
                         string formid=string.Empty;
                         
-                        string reU=submitResponse.ResponseUri.ToString();
+                        string responseUrl=submitResponse.ResponseUri.ToString();
 						
-						if(reU.ToLower().IndexOf("code=")>0)//直接成功
+						if(responseUrl.ToLower().IndexOf("code=")>0)//直接成功
 						{
-                            code = reU.Substring(reU.IndexOf("code=")+"code=".Length);
+                            code = responseUrl.Substring(responseUrl.IndexOf("code=")+"code=".Length);
                             Console.WriteLine(code);
 						}
-						else if(reU.ToLower().IndexOf("grant")>0)//存在写入formid的情况
+						else if(responseUrl.ToLower().IndexOf("grant")>0)//存在写入formid的情况
 						{
 							using (StreamReader reader = new StreamReader(submitResponse.GetResponseStream()))
 							{
@@ -511,19 +511,19 @@ namespace NetDimension.OpenPlatform
 								}
 							}
 							try{
-                            using (HttpWebResponse ss = (HttpWebResponse)req.GetResponse())
+                            using (HttpWebResponse authorizeResponse = (HttpWebResponse)req.GetResponse())
                             {
-							if (ss != null)
+							if (authorizeResponse != null)
                         {
 						Console.WriteLine("header uri");
-						Console.WriteLine(ss.ResponseUri.ToString());
-						string postedUrl = ss.ResponseUri.ToString();
+						Console.WriteLine(authorizeResponse.ResponseUri.ToString());
+						string postedUrl = authorizeResponse.ResponseUri.ToString();
 						if(postedUrl.IndexOf("code=")>0)
 						{
 						code = postedUrl.Substring(postedUrl.IndexOf("code=")+"code=".Length);
                         Console.WriteLine(code);
 						}
-                            using (StreamReader codeReader = new StreamReader(ss.GetResponseStream()))
+                            using (StreamReader codeReader = new StreamReader(authorizeResponse.GetResponseStream()))
                             {
                                 try
                                 {
@@ -541,7 +541,7 @@ namespace NetDimension.OpenPlatform
 							
 
                         }
-					ss.Close();
+					authorizeResponse.Close();
 					}
 					}catch(WebException){
 					throw;
